@@ -155,13 +155,13 @@ namespace DataExpress
                     if (keys.Length > 2)
                     {
                         string laneNumber = keys[2];
-                        // The lane number is the index of the lane's text in lanes. An unmatched
-                        // lane falls back to 0.
+                        // The lane number is the one-based position of the lane's text in lanes,
+                        // since 0 stands for all lanes. An unmatched lane falls back to 0.
                         for (int i = 0; i < lanes.Count; i++)
                         {
                             if (lanes[i] == laneNumber)
                             {
-                                laneNum = i;
+                                laneNum = i + 1;
                                 break;
                             }
                         }
@@ -182,7 +182,7 @@ namespace DataExpress
                     line[9] = sensorID[4];
                     line[10] = sensorID[5];
                     line[11] = '1';
-                    // Only the first digit is written, so a lane index of 10 or more shows up as
+                    // Only the first digit is written, so a lane number of 10 or more shows up as
                     // '1'.
                     line[12] = laneNum.ToString()[0];
 
@@ -411,6 +411,8 @@ namespace DataExpress
                     StringBuilder sb = new StringBuilder();
                     foreach (DataColumn data in dt.Columns)
                     {
+                        // Hidden columns are left out, as in the Excel export.
+                        if (data.ColumnMapping == MappingType.Hidden) { continue; }
                         // A separator goes in before every field except the first. A first field
                         // that is empty would leave the builder empty, so no separator follows it.
                         if (sb.ToString().Length > 0) { sb.Append(seperator); }
@@ -422,17 +424,19 @@ namespace DataExpress
                 foreach (DataRow row in dt.Rows)
                 {
                     StringBuilder sb = new StringBuilder();
-                    foreach (object data in row.ItemArray)
+                    foreach (DataColumn column in dt.Columns)
                     {
+                        if (column.ColumnMapping == MappingType.Hidden) { continue; }
+                        object data = row[column];
                         if (sb.ToString().Length > 0) { sb.Append(seperator); }
-                        // When useUS is false, doubles get a decimal comma. This can clash with
-                        // the comma separator.
+                        // When useUS is false, doubles and percentages get a decimal comma. This
+                        // can clash with the comma separator.
                         if (data is double && !useUS)
                         {
                             string temp = data.ToString();
                             sb.Append(temp.Replace(".", ","));
                         }
-                        else if (data.ToString().IndexOf("%") != -1)
+                        else if (data.ToString().IndexOf("%") != -1 && !useUS)
                         {
                             string temp = data.ToString();
                             sb.Append(temp.Replace(".", ","));

@@ -886,6 +886,7 @@ namespace Obdelin.DataExpress
             menuSpeed85.IsChecked = UserSettingsManager.Instance.GetBoolValue("Speed85");
             menuHeadway.IsChecked = UserSettingsManager.Instance.GetBoolValue("Headway");
             menuGap.IsChecked = UserSettingsManager.Instance.GetBoolValue("Gap");
+            menuInterval.IsChecked = UserSettingsManager.Instance.GetBoolValue("Interval");
             menuSpeedBins.IsChecked = UserSettingsManager.Instance.GetBoolValue("SpeedBins");
             menuShowLanes.IsChecked = UserSettingsManager.Instance.GetBoolValue("Lanes");
             menuShowClass.IsChecked = UserSettingsManager.Instance.GetBoolValue("Class%");
@@ -1130,11 +1131,11 @@ namespace Obdelin.DataExpress
                                 {
                                     // _lanes.Count is also the zero-based index of the last lane
                                     // column in tempTable, since Time sits at index 0.
-                                    ExcelManager.Instance.CreateLaneChart(tempWork, ExcelManager.Instance.ColumnLetters[_lanes.Count], dt.Rows.Count, "Volume By Lane Chart");
+                                    ExcelManager.Instance.CreateLaneChart(tempWork, ExcelManager.Instance.ColumnLetters[_lanes.Count], tempTable.Rows.Count, "Volume By Lane Chart");
                                 }
                                 else if (column.ColumnName == "Speed" && menuSpeedChart.IsChecked)
                                 {
-                                    ExcelManager.Instance.CreateLaneChart(tempWork, ExcelManager.Instance.ColumnLetters[_lanes.Count], dt.Rows.Count, "Speed By Lane Chart");
+                                    ExcelManager.Instance.CreateLaneChart(tempWork, ExcelManager.Instance.ColumnLetters[_lanes.Count], tempTable.Rows.Count, "Speed By Lane Chart");
                                 }
                                 else if (column.ColumnName == "Occupancy" && menuOccupancyChart.IsChecked)
                                 {
@@ -1182,6 +1183,16 @@ namespace Obdelin.DataExpress
             _classColumns = 0;
             _speedBinColumns = 0;
             _lanes.Clear();
+
+            grdData.MasterGridViewTemplate.Columns["Volume"].IsVisible = menuVolume.IsChecked;
+            grdData.MasterGridViewTemplate.Columns["Speed"].IsVisible = menuSpeed.IsChecked;
+            grdData.MasterGridViewTemplate.Columns["Occupancy"].IsVisible = menuOccupancy.IsChecked;
+            grdData.MasterGridViewTemplate.Columns["Speed85"].IsVisible = menuSpeed85.IsChecked;
+            grdData.MasterGridViewTemplate.Columns["Headway"].IsVisible = menuHeadway.IsChecked;
+            grdData.MasterGridViewTemplate.Columns["Gap"].IsVisible = menuGap.IsChecked;
+            grdData.MasterGridViewTemplate.Columns["Interval"].IsVisible = menuInterval.IsChecked;
+            grdData.MasterGridViewTemplate.Columns["Correct"].IsVisible = menuDirection.IsChecked;
+            grdData.MasterGridViewTemplate.Columns["Wrong"].IsVisible = menuDirection.IsChecked;
 
             for (int i = 1; i <= NUM_CLASSES; i++)
             {
@@ -1701,10 +1712,14 @@ namespace Obdelin.DataExpress
                 // sides use the same 34 names.
                 if (!grdData.MasterTemplate.Columns[test.ColumnName].IsVisible)
                 {
-                    // The hidden flag is set on the source table's own columns and is not cleared
-                    // here. DisplayGrid builds a fresh table, which starts with every column
-                    // mapped normally again. Later exports use this flag to skip the column.
+                    // The hidden flag is set on the source table's own columns, and cleared below
+                    // when the column is shown again. Later exports use this flag to skip the
+                    // column.
                     test.ColumnMapping = MappingType.Hidden;
+                }
+                else
+                {
+                    test.ColumnMapping = MappingType.Element;
                 }
             }
 

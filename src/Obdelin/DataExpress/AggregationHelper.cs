@@ -310,7 +310,7 @@ namespace Obdelin.DataExpress
                                 nextInterval = nextInterval.AddMonths(1);
                                 intervalCheck = intervalCheck.AddMonths(1);
                             }
-                            while (nextInterval.CompareTo(currentDateTime.AddMonths(1)) < 0);
+                            while (nextInterval.CompareTo(currentDateTime) <= 0);
 
                             // Every lane closes its bucket together, so each lane's list gets the
                             // same number of entries, including lanes that had no data that month.
@@ -383,7 +383,7 @@ namespace Obdelin.DataExpress
             // Throws on an empty list. Input must be sorted by timestamp.
             DateTime currentDateTime = sourceData[0].Timestamp;
             // get the interval label into a simple form (except for months that is)
-            while (intervalCheck.AddSeconds(interval).CompareTo(currentDateTime) < 0)
+            while (intervalCheck.AddSeconds(interval).CompareTo(currentDateTime) <= 0)
             {
                 intervalCheck = intervalCheck.AddSeconds(interval);
             }
@@ -422,7 +422,7 @@ namespace Obdelin.DataExpress
                                 nextInterval = nextInterval.AddSeconds(interval);
                                 intervalCheck = intervalCheck.AddSeconds(interval);
                             }
-                            while (nextInterval.CompareTo(currentDateTime.AddSeconds(interval)) < 0);
+                            while (nextInterval.CompareTo(currentDateTime) <= 0);
 
                             // All lanes are flushed at each boundary, so lanes stay aligned row
                             // for row even when a lane had no readings.
@@ -493,14 +493,14 @@ namespace Obdelin.DataExpress
             result.Speed85 += data.Speed85*data.Volume;
             result.Headway += data.Headway*data.Volume;
             result.Gap += data.Gap*data.Volume;
-            // The result lists grow to the widest record seen. A record with fewer entries than
-            // the result would index past its own list in the loop below.
+            // The result lists grow to the widest record seen, and each record adds only its own
+            // entries, so a record with fewer classes or bins than the result still adds up.
             while (data.ClassData.Count > result.ClassData.Count)
             {
                 result.ClassData.Add(0);
             }
 
-            for (int i = 0; i < result.ClassData.Count; i++)
+            for (int i = 0; i < data.ClassData.Count; i++)
             {
                 result.ClassData[i] += data.ClassData[i];
             }
@@ -510,7 +510,7 @@ namespace Obdelin.DataExpress
                 result.SpeedBins.Add(0);
             }
 
-            for (int j = 0; j < result.SpeedBins.Count; j++)
+            for (int j = 0; j < data.SpeedBins.Count; j++)
             {
                 result.SpeedBins[j] += data.SpeedBins[j];
             }
