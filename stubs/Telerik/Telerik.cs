@@ -6,6 +6,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Data;
 using System.Drawing;
 using System.Windows.Forms;
 
@@ -268,19 +269,15 @@ namespace Telerik.WinControls.UI
         }
 
         /// <summary>
-        /// The sort as a DataView sort string, such as "Speed DESC"; empty when unsorted.
+        /// The sort of the rows the grid shows, as a DataView sort string such as "[Speed] DESC";
+        /// empty when unsorted.
         /// </summary>
         public string Expression
         {
             get
             {
-                GridViewDataColumn column = _grid.SortedColumn as GridViewDataColumn;
-                if (column == null || _grid.SortOrder == SortOrder.None)
-                {
-                    return string.Empty;
-                }
-
-                return column.FieldName + (_grid.SortOrder == SortOrder.Descending ? " DESC" : " ASC");
+                DataView view = _grid.DataSource as DataView;
+                return view == null ? string.Empty : view.Sort;
             }
         }
     }

@@ -196,13 +196,15 @@ namespace DataExpress.Tests
             var form = Start();
             Load(form, TwoLanes());
             Click(form, "menuVolume");
+            Grid(form).Sort(Grid(form).Columns["Speed"], System.ComponentModel.ListSortDirection.Descending);
             Then(f => { Fill(f, "txtFileName", "out"); Fill(f, "chkHeader", true); f.DialogResult = DialogResult.OK; });
             Click(form, "menuText");
             string[] lines = File.ReadAllLines("out.txt");
             Assert.StartsWith("Time,Lane,Speed,Occupancy,", lines[0]);
             Assert.Equal(7, lines.Length);
             Assert.All(lines, l => Assert.Equal(33, l.Split(',').Length));
-            Assert.Contains(",30.0%,", lines[1]);
+            Assert.Contains(",1,70.5,", lines[1]);
+            Assert.Contains(",30.0%,", lines[3]);
 
             Click(form, "menuVolume");
             Then(f => { Fill(f, "txtFileName", "tab.txt"); Fill(f, "chkHeader", true); Fill(f, "rdoTab", true); f.DialogResult = DialogResult.OK; });
