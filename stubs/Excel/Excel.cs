@@ -27,8 +27,7 @@ namespace Microsoft.Office.Interop.Excel
 
     public enum XlRowCol
     {
-        xlColumns = 2,
-        xlRows = 1
+        xlColumns = 2
     }
 
     /// <summary>
