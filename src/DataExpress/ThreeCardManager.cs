@@ -111,19 +111,20 @@ namespace DataExpress
         /// Creates A 3 Card Output File From The GiveN Data List Of SmartSensorData Objects
         /// </summary>
         /// <param name="dataList"></param>
-        public void Create3CardFile(List<SmartSensorData> dataList, List<string> lanes, RadProgressBar progressBar)
+        /// <returns>False when the file was not written: cancelled, an invalid name or an error.</returns>
+        public bool Create3CardFile(List<SmartSensorData> dataList, List<string> lanes, RadProgressBar progressBar)
         {
             ThreeCardSettingsForm form = new ThreeCardSettingsForm();
             DialogResult result = form.ShowDialog();
 
-            if (result == DialogResult.Cancel) { return; }
+            if (result == DialogResult.Cancel) { return false; }
 
             string path = form.FileName;
 
             if (path == null || path.Trim().Length == 0) 
             {
                 MessageBox.Show("Invalid File Name -- File Cannot Be Created...");
-                return; 
+                return false; 
             }
 
             // Names that are not in the table give "00", so the file is still written with state
@@ -136,7 +137,7 @@ namespace DataExpress
             catch (Exception exception)
             {
                 MessageBox.Show("ERROR: Could Not Create Data Table: " + exception.Message);
-                return;
+                return false;
             }
 
             StreamWriter writer = null;
@@ -238,13 +239,14 @@ namespace DataExpress
                 }
             }
             catch (Exception exception)
-            { MessageBox.Show("ERROR: Could Not Create 3Card File -- " + exception.Message); return; }
+            { MessageBox.Show("ERROR: Could Not Create 3Card File -- " + exception.Message); return false; }
             finally
             {
                 // The writer is closed on both success and error, so a partial file can be left
                 // behind after an exception.
                 if (writer != null) { writer.Flush(); writer.Close(); }
             }
+            return true;
         }
 
         /// <summary>
@@ -373,23 +375,24 @@ namespace DataExpress
         /// Creates a text file from the given data table
         /// </summary>
         /// <param name="dt"></param>
-        public void CreateTextFile(DataTable dt, RadProgressBar progressBar, bool useUS)
+        /// <returns>False when the file was not written: cancelled, an invalid name or an error.</returns>
+        public bool CreateTextFile(DataTable dt, RadProgressBar progressBar, bool useUS)
         {
             TextSettingsForm form = new TextSettingsForm();
             DialogResult result = form.ShowDialog();
 
-            if (result == DialogResult.Cancel) { return; }
+            if (result == DialogResult.Cancel) { return false; }
 
             string path = form.FileName;
 
             if (path == null || path.Trim().Length == 0)
             {
                 MessageBox.Show("Invalid File Name -- File Cannot Be Created...");
-                return;
+                return false;
             }
 
-            // The comparison is case-sensitive, so ".TXT" gets ".txt" added to the end.
-            if (Path.GetExtension(path) != ".txt")
+            // The comparison ignores case, so "data.TXT" is kept as it is.
+            if (!Path.GetExtension(path).Equals(".txt", StringComparison.OrdinalIgnoreCase))
             {
                 path += ".txt";
             }
@@ -413,8 +416,7 @@ namespace DataExpress
                     {
                         // Hidden columns are left out, as in the Excel export.
                         if (data.ColumnMapping == MappingType.Hidden) { continue; }
-                        // A separator goes in before every field except the first. A first field
-                        // that is empty would leave the builder empty, so no separator follows it.
+                        // A separator goes in before every field except the first.
                         if (sb.ToString().Length > 0) { sb.Append(seperator); }
                         sb.Append(data.ColumnName);
                     }
@@ -424,24 +426,27 @@ namespace DataExpress
                 foreach (DataRow row in dt.Rows)
                 {
                     StringBuilder sb = new StringBuilder();
+                    // Fields are counted rather than read off the builder, so an empty first
+                    // field still gets its separator.
+                    int fields = 0;
                     foreach (DataColumn column in dt.Columns)
                     {
                         if (column.ColumnMapping == MappingType.Hidden) { continue; }
                         object data = row[column];
-                        if (sb.ToString().Length > 0) { sb.Append(seperator); }
-                        // When useUS is false, doubles and percentages get a decimal comma. This
-                        // can clash with the comma separator.
+                        if (fields++ > 0) { sb.Append(seperator); }
+                        // When useUS is false, doubles and percentages get a decimal comma. A
+                        // field that then holds the separator is quoted, so it stays one field.
                         if (data is double && !useUS)
                         {
                             string temp = data.ToString();
-                            sb.Append(temp.Replace(".", ","));
+                            sb.Append(Quote(temp.Replace(".", ","), seperator));
                         }
                         else if (data.ToString().IndexOf("%") != -1 && !useUS)
                         {
                             string temp = data.ToString();
-                            sb.Append(temp.Replace(".", ","));
+                            sb.Append(Quote(temp.Replace(".", ","), seperator));
                         }
-                        else { sb.Append(data.ToString()); }
+                        else { sb.Append(Quote(data.ToString(), seperator)); }
                     }
                     writer.WriteLine(sb.ToString());
 
@@ -457,11 +462,23 @@ namespace DataExpress
 
             }
             catch (Exception exception)
-            { MessageBox.Show("ERROR: Could Not Create Text File -- " + exception.Message); return; }
+            { MessageBox.Show("ERROR: Could Not Create Text File -- " + exception.Message); return false; }
             finally
             {
                 if (writer != null) { writer.Flush(); writer.Close(); }
             }
+            return true;
+        }
+
+        /// <summary>
+        /// Puts quotes around a field that holds the separator
+        /// </summary>
+        /// <param name="field"></param>
+        /// <param name="seperator"></param>
+        /// <returns></returns>
+        private static string Quote(string field, string seperator)
+        {
+            return field.Contains(seperator) ? "\"" + field + "\"" : field;
         }
         #endregion
     }

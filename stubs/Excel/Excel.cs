@@ -54,7 +54,11 @@ namespace Microsoft.Office.Interop.Excel
 
         public Workbooks Workbooks
         {
-            get { return _workbooks; }
+            get
+            {
+                if (_workbooks == null) { throw new System.Runtime.InteropServices.COMException("Excel has quit."); }
+                return _workbooks;
+            }
         }
 
         public bool Visible
@@ -77,11 +81,11 @@ namespace Microsoft.Office.Interop.Excel
         }
 
         /// <summary>
-        /// Closes every workbook.
+        /// Closes every workbook and ends the application: later calls fail, as on a closed Excel.
         /// </summary>
         public void Quit()
         {
-            _workbooks = new Workbooks();
+            _workbooks = null;
             _visible = false;
         }
     }

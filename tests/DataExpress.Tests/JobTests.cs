@@ -131,6 +131,7 @@ namespace DataExpress.Tests
             Click(form, "menuOccupancyChart");
             Click(form, "menuSpeed85");
             Click(form, "radMenuItem9");
+            Assert.Matches(@"SmartSensorData\d{17}\.xls$", Directory.GetFiles(Dir, "*.xls").Single());
             string book = Saved("SmartSensorData*.xls");
             Assert.Contains("Sheet: SmartSensorData\nTime\tLane\tVolume\tSpeed\tOccupancy\tHeadway\t", book.Replace("\r", ""));
             Assert.Contains("Sheet: 2\n", book.Replace("\r", ""));
@@ -187,13 +188,14 @@ namespace DataExpress.Tests
 
             Then(f => { Fill(f, "txtFileName", " "); f.DialogResult = DialogResult.OK; });
             Click(form, "menu3Card");
-            Assert.Contains("Invalid File Name -- File Cannot Be Created...", Messages);
+            Assert.Equal("Invalid File Name -- File Cannot Be Created...", Messages.Last());
         }
 
         [Fact]
         public void TextWritesTheVisibleColumnsWithTheChosenDelimiter()
         {
             var form = Start();
+            Click(form, "menuText");
             Load(form, TwoLanes());
             Click(form, "menuVolume");
             Grid(form).Sort(Grid(form).Columns["Speed"], System.ComponentModel.ListSortDirection.Descending);
@@ -210,6 +212,15 @@ namespace DataExpress.Tests
             Then(f => { Fill(f, "txtFileName", "tab.txt"); Fill(f, "chkHeader", true); Fill(f, "rdoTab", true); f.DialogResult = DialogResult.OK; });
             Click(form, "menuText");
             Assert.StartsWith("Time\tLane\tVolume\tSpeed\t", File.ReadAllLines("tab.txt")[0]);
+
+            Click(form, "menuEurope");
+            Then(f => { Fill(f, "txtFileName", "eu.txt"); f.DialogResult = DialogResult.OK; });
+            Click(form, "menuText");
+            Assert.Contains(",1,10,\"50,5\",\"5,5\",60,\"2,5\",\"1,5\",0,\"30,0%\",", File.ReadAllLines("eu.txt")[0]);
+
+            Then(f => f.DialogResult = DialogResult.Cancel);
+            Click(form, "menuText");
+            Assert.Equal(3, Messages.Count(m => m == "Text File Created Successfully!"));
         }
     }
 }

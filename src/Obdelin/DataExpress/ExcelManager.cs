@@ -48,7 +48,7 @@ namespace Obdelin.DataExpress
         private ExcelManager()
         {
             // One Excel instance is created when the singleton first loads and is shared by every
-            // export.
+            // export until SaveFile quits it. The next workbook then starts a new one.
             app = new Microsoft.Office.Interop.Excel.ApplicationClass();
         }
 
@@ -58,6 +58,7 @@ namespace Obdelin.DataExpress
         /// <param name="name">The name.</param>
         public void CreateNewWorkBook(string name)
         {
+            if (app == null) { app = new Microsoft.Office.Interop.Excel.ApplicationClass(); }
             workbook = app.Workbooks.Add(missing);
         }
 
@@ -293,13 +294,14 @@ namespace Obdelin.DataExpress
         /// <param name="filename">The filename.</param>
         public void SaveFile(string filename)
         {
-            // The file name uses only the local time of day, so saves made at the same time on
-            // different days get the same name.
+            // With no file name given, the name holds the full local date and time, each part
+            // zero-padded, so earlier saves are not overwritten.
             DateTime now = DateTime.UtcNow;
             DateTime now2 = now.ToLocalTime();
-            app.Save(string.Format("SmartSensorData{0}{1}{2}{3}.xls", now2.Hour, now2.Minute, now2.Second, now2.Millisecond));
-            // Quitting ends the shared instance that was created in the constructor.
+            app.Save(string.IsNullOrEmpty(filename) ? string.Format("SmartSensorData{0:yyyyMMddHHmmssfff}.xls", now2) : filename);
+            // Quitting ends the shared instance, so it is dropped and CreateNewWorkBook starts another.
             this.app.Quit();
+            app = null;
         }
 
         private static ExcelManager _instance = new ExcelManager();

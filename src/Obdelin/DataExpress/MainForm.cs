@@ -1209,7 +1209,8 @@ namespace Obdelin.DataExpress
         // will recognize a large number of file types/formats but still has some issues
         private void ParseDataFile(string fileName)
         {
-            StreamReader sr = new StreamReader(fileName);
+            // The file is read into memory at once, so its handle is closed even when a line fails.
+            StreamReader sr = new StreamReader(new MemoryStream(File.ReadAllBytes(fileName)));
 
             SmartSensor sensor = new SmartSensor();
 
@@ -2160,8 +2161,10 @@ namespace Obdelin.DataExpress
             {
                 // The 3Card file is built from the raw records and all known lanes, so the
                 // aggregation, lane, column and sort choices in the grid do not apply to it.
-                ThreeCardManager.Instance.Create3CardFile(_rawData, _lanes, radProgressBar1);
-                ShowMessage("3Card File Created Successfully!", false);
+                if (ThreeCardManager.Instance.Create3CardFile(_rawData, _lanes, radProgressBar1))
+                {
+                    ShowMessage("3Card File Created Successfully!", false);
+                }
             }
             catch (Exception ex)
             {
@@ -2177,6 +2180,12 @@ namespace Obdelin.DataExpress
 
         private void menuText_Click(object sender, EventArgs e)
         {
+            // As with the Excel export, there is no table to write while nothing is loaded.
+            if (_rawData.Count == 0)
+            {
+                return;
+            }
+
             DataTable dt = GetExportDataTable(_currentTable);
 
             // initialize progress bar
@@ -2193,8 +2202,10 @@ namespace Obdelin.DataExpress
             {
                 // The text file uses the export table, so it follows the grid's sort and the
                 // column visibility marked in GetExportDataTable.
-                ThreeCardManager.Instance.CreateTextFile(dt, radProgressBar1, menuUS.IsChecked);
-                ShowMessage("Text File Created Successfully!", false);
+                if (ThreeCardManager.Instance.CreateTextFile(dt, radProgressBar1, menuUS.IsChecked))
+                {
+                    ShowMessage("Text File Created Successfully!", false);
+                }
             }
             catch (Exception ex)
             {

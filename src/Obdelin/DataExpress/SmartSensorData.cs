@@ -176,8 +176,8 @@ namespace Obdelin.DataExpress
                     }
                     count++;
                 }
-                // A missing direction value becomes -1. Count is not advanced in that case, so the
-                // wrong-direction check reads the same token again.
+                // A missing direction value becomes -1. Its "-" token is still passed over, so the
+                // wrong-direction check reads the next token.
                 if (correctTokens[count].IndexOf("-") == -1)
                 {
                     this._correctDirection = int.Parse(correctTokens[count++]);
@@ -185,6 +185,7 @@ namespace Obdelin.DataExpress
                 else
                 {
                     this._correctDirection = -1;
+                    count++;
                 }
                 if (correctTokens[count].IndexOf("-") == -1)
                 {

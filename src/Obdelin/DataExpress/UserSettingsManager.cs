@@ -33,26 +33,31 @@ namespace Obdelin.DataExpress
         {
             string settingfile = ConfigurationManager.AppSettings["UserSettingsFile"];
             
+            StreamReader reader = null;
             try
             {
-                StreamReader reader = new StreamReader(settingfile);
+                reader = new StreamReader(settingfile);
                 string nextLine = "";
                 // Reading stops at the first blank line. A line without '=' throws, and defaults
                 // are then loaded over whatever was already read.
                 while ((nextLine = reader.ReadLine()) != null)
                 {
                     if (string.IsNullOrEmpty(nextLine)) { break; }
-                    string[] lineItems = nextLine.Split('=');
-                    // Split on every '=', so any text after a second '=' in a value is dropped.
+                    // Split on the first '=' only, so a value may hold '=' itself.
+                    string[] lineItems = nextLine.Split(new char[] { '=' }, 2);
                     _settings[lineItems[0]] = lineItems[1];
                 }
-                reader.Close();
             }
             catch (Exception)
             {
                 // The file is not written back here. Defaults persist only once a setter calls
                 // SaveSettings.
                 this.SetDefaults();
+            }
+            finally
+            {
+                // The reader is closed on error too, so the file is not left locked.
+                if (reader != null) { reader.Close(); }
             }
         }
 
