@@ -1227,10 +1227,10 @@ namespace Obdelin.DataExpress
                 }
                 else if (newLine.IndexOf("=") != -1)
                 {
-                    string[] test = newLine.Split('=');
-                    if (test.Length >= 2)
+                    string[] pair = newLine.Split('=');
+                    if (pair.Length >= 2)
                     {
-                        hidden[test[0]] = test[1];
+                        hidden[pair[0]] = pair[1];
                     }
                 }
                 else if (newLine.IndexOf("#") != -1)
@@ -1303,19 +1303,19 @@ namespace Obdelin.DataExpress
                         // Fields are separated by two or more spaces, so single spaces stay inside
                         // a field. For example, "08:00:00  Lane 1  12" gives "08:00:00", "Lane 1"
                         // and "12".
-                        string[] lunch = newLine.Split(delimiter, StringSplitOptions.RemoveEmptyEntries);
-                        List<string> packToGo = new List<string>();
+                        string[] fields = newLine.Split(delimiter, StringSplitOptions.RemoveEmptyEntries);
+                        List<string> tokens = new List<string>();
 
-                        foreach (string crackers in lunch)
+                        foreach (string field in fields)
                         {
-                            string temp = crackers.Trim();
-                            if (temp.Length > 0)
+                            string token = field.Trim();
+                            if (token.Length > 0)
                             {
-                                packToGo.Add(temp);
+                                tokens.Add(token);
                             }
                         }
 
-                        ssd = new SmartSensorData(sensor.SensorID, packToGo, fileType, menuUS.IsChecked);
+                        ssd = new SmartSensorData(sensor.SensorID, tokens, fileType, menuUS.IsChecked);
                     }
 
                     // _lanes keeps each lane ID once, in the order it first appears in the file.
@@ -1708,19 +1708,19 @@ namespace Obdelin.DataExpress
 
             for (int i = 0; i < dvToExport.Table.Columns.Count; i++)
             {
-                DataColumn test = dvToExport.Table.Columns[i];
+                DataColumn column = dvToExport.Table.Columns[i];
                 // Every table column needs a grid column of the same name for this lookup. Both
                 // sides use the same 34 names.
-                if (!grdData.MasterTemplate.Columns[test.ColumnName].IsVisible)
+                if (!grdData.MasterTemplate.Columns[column.ColumnName].IsVisible)
                 {
                     // The hidden flag is set on the source table's own columns, and cleared below
                     // when the column is shown again. Later exports use this flag to skip the
                     // column.
-                    test.ColumnMapping = MappingType.Hidden;
+                    column.ColumnMapping = MappingType.Hidden;
                 }
                 else
                 {
-                    test.ColumnMapping = MappingType.Element;
+                    column.ColumnMapping = MappingType.Element;
                 }
             }
 
@@ -1973,8 +1973,8 @@ namespace Obdelin.DataExpress
                 return;
             }
 
-            DataTable dataDataTable = GetExportDataTable(_currentTable);
-            OutputToExcel(dataDataTable, true);
+            DataTable exportTable = GetExportDataTable(_currentTable);
+            OutputToExcel(exportTable, true);
         }
 
         private void menuSaveExcelFile_Click(object sender, EventArgs e)
@@ -1984,8 +1984,8 @@ namespace Obdelin.DataExpress
                 return;
             }
 
-            DataTable dataDataTable = GetExportDataTable(_currentTable);
-            OutputToExcel(dataDataTable, false);
+            DataTable exportTable = GetExportDataTable(_currentTable);
+            OutputToExcel(exportTable, false);
         }
 
         private void menuSixHour_Click(object sender, EventArgs e)
