@@ -26,9 +26,9 @@ namespace Obdelin.DataExpress
         /// Constructors Tailored For SS125_141 Files
         /// </summary>
         /// <param name="sensorID"></param>
-        /// <param name="binaryString"></param>
+        /// <param name="hexString"></param>
         /// <param name="fileType"></param>
-        public SmartSensorData(string sensorID, string binaryString, SSMFileType fileType, bool useUS)
+        public SmartSensorData(string sensorID, string hexString, SSMFileType fileType, bool useUS)
         {
             // Only SS125_141 is decoded here. Any other file type leaves everything but the sensor
             // id, the two lists and the defaults unset.
@@ -40,54 +40,54 @@ namespace Obdelin.DataExpress
                 // The input is hex text consumed from the front. Each field is cut off after it is
                 // read, so the widths below must stay in this exact order. Every two hex digits
                 // become one character, so this 16-digit lane field yields 8 characters.
-                _laneID = ConvertFromBinary(binaryString.Substring(0, 16));      //lane id
-                binaryString = binaryString.Remove(0, 16);
+                _laneID = ConvertFromHex(hexString.Substring(0, 16));      //lane id
+                hexString = hexString.Remove(0, 16);
 
                 // A 12-digit field gives 6 characters, which are then parsed as decimal text.
                 // Non-numeric content throws FormatException.
-                _volume = int.Parse(ConvertFromBinary(binaryString.Substring(0, 12)));      //volume
-                binaryString = binaryString.Remove(0, 12);
+                _volume = int.Parse(ConvertFromHex(hexString.Substring(0, 12)));      //volume
+                hexString = hexString.Remove(0, 12);
 
                 // Occupancy, speed and speed85 are each 10 hex digits, so each is 5 characters of
                 // numeric text.
-                _occupancy = double.Parse(ConvertFromBinary(binaryString.Substring(0, 10)));    //occupancy
-                binaryString = binaryString.Remove(0, 10);
+                _occupancy = double.Parse(ConvertFromHex(hexString.Substring(0, 10)));    //occupancy
+                hexString = hexString.Remove(0, 10);
 
-                _speed = double.Parse(ConvertFromBinary(binaryString.Substring(0, 10)));        //speed
-                binaryString = binaryString.Remove(0, 10);
+                _speed = double.Parse(ConvertFromHex(hexString.Substring(0, 10)));        //speed
+                hexString = hexString.Remove(0, 10);
 
-                _speed85 = double.Parse(ConvertFromBinary(binaryString.Substring(0, 10)));      //speed 85
-                binaryString = binaryString.Remove(0, 10);
+                _speed85 = double.Parse(ConvertFromHex(hexString.Substring(0, 10)));      //speed 85
+                hexString = hexString.Remove(0, 10);
 
                 // There are eight class counts, each 4 hex digits, so each count is 2 characters
                 // and can hold values up to 99.
                 for (int i = 0; i < 8; i++)                                                 //class data (8 classes)
                 {
-                    _classData.Add(Int32.Parse(ConvertFromBinary(binaryString.Substring(0, 4))));
-                    binaryString = binaryString.Remove(0, 4);
+                    _classData.Add(Int32.Parse(ConvertFromHex(hexString.Substring(0, 4))));
+                    hexString = hexString.Remove(0, 4);
                 }
-                _headway = double.Parse(ConvertFromBinary(binaryString.Substring(0, 14)));  //headway
-                binaryString = binaryString.Remove(0, 14);
-                _gap = double.Parse(ConvertFromBinary(binaryString.Substring(0, 14)));      //gap
-                binaryString = binaryString.Remove(0, 14);
+                _headway = double.Parse(ConvertFromHex(hexString.Substring(0, 14)));  //headway
+                hexString = hexString.Remove(0, 14);
+                _gap = double.Parse(ConvertFromHex(hexString.Substring(0, 14)));      //gap
+                hexString = hexString.Remove(0, 14);
                 // The 38-digit timestamp is 19 characters of date text, parsed with the current
                 // culture's rules.
-                _timestamp = DateTime.Parse(ConvertFromBinary(binaryString.Substring(0, 38)));     //timestamp
-                binaryString = binaryString.Remove(0, 38);
-                _interval = int.Parse(ConvertFromBinary(binaryString.Substring(0, 14)));    //interval
-                binaryString = binaryString.Remove(0, 14);
+                _timestamp = DateTime.Parse(ConvertFromHex(hexString.Substring(0, 38)));     //timestamp
+                hexString = hexString.Remove(0, 38);
+                _interval = int.Parse(ConvertFromHex(hexString.Substring(0, 14)));    //interval
+                hexString = hexString.Remove(0, 14);
                 // Fifteen speed bins follow, each 8 hex digits, so each bin is 4 characters of
                 // text.
                 for (int i = 0; i < 15; i++)                                                //speed bins (15 bins)
                 {
-                    _speedBins.Add(int.Parse(ConvertFromBinary(binaryString.Substring(0, 8))));
-                    binaryString = binaryString.Remove(0, 8);
+                    _speedBins.Add(int.Parse(ConvertFromHex(hexString.Substring(0, 8))));
+                    hexString = hexString.Remove(0, 8);
                 }
                 // The two direction counts close the record. If the string runs short, Substring
                 // throws ArgumentOutOfRangeException.
-                _correctDirection = int.Parse(ConvertFromBinary(binaryString.Substring(0, 8)));
-                binaryString = binaryString.Remove(0, 8);
-                _wrongDirection = int.Parse(ConvertFromBinary(binaryString.Substring(0, 8)));
+                _correctDirection = int.Parse(ConvertFromHex(hexString.Substring(0, 8)));
+                hexString = hexString.Remove(0, 8);
+                _wrongDirection = int.Parse(ConvertFromHex(hexString.Substring(0, 8)));
             }
         }
 
@@ -137,8 +137,8 @@ namespace Obdelin.DataExpress
                 {
                     // The two tokens are read as percentages of volume, and truncation turns them
                     // into counts. Example: volume 37 and 12.5% gives (int)4.625, which is 4.
-                    double dummy = double.Parse(correctTokens[count++]);
-                    int value = (int)(dummy * _volume / 100);
+                    double percent = double.Parse(correctTokens[count++]);
+                    int value = (int)(percent * _volume / 100);
                     sum += value;
                     this._classData.Add(value);
                 }
@@ -204,21 +204,18 @@ namespace Obdelin.DataExpress
         /// <summary>
         /// Converts a hex string into an ordinary string
         /// </summary>
-        /// <param name="test"></param>
+        /// <param name="hex"></param>
         /// <returns></returns>
-        private string ConvertFromBinary(string test)
+        private string ConvertFromHex(string hex)
         {
             // Each pair of hex digits becomes one character. A trailing odd digit is ignored, so
             // "414" yields just "A".
             StringBuilder sb = new StringBuilder();
-            string s = test;
-            while (s.Length > 1)
+            while (hex.Length > 1)
             {
-                string one_block = s.Substring(0, 2);
-                int num = Convert.ToInt32(one_block, 16);
-                string hex_String = Char.ConvertFromUtf32(num);
-                sb.Append(hex_String);
-                s = s.Remove(0, 2);
+                int num = Convert.ToInt32(hex.Substring(0, 2), 16);
+                sb.Append(Char.ConvertFromUtf32(num));
+                hex = hex.Remove(0, 2);
             }
             return sb.ToString();
         }
@@ -377,7 +374,7 @@ namespace Obdelin.DataExpress
                 {
                     // These are fractions in 0..1, not values multiplied by 100. Example: 5 of 20
                     // gives 0.25.
-                    values.Add((double)i / (double)_volume);
+                    values.Add((double)i / _volume);
                 }
             }
             return values;
@@ -401,7 +398,7 @@ namespace Obdelin.DataExpress
             {
                 foreach (int i in _speedBins)
                 {
-                    values.Add((double)i / (double)_volume);
+                    values.Add((double)i / _volume);
                 }
             }
             return values;
