@@ -74,16 +74,16 @@ namespace Obdelin.DataExpress
                 CreateNewWorkBook("WorkBook1");
             }
 
-            foreach (Excel.Worksheet shet in workbook.Worksheets)
+            foreach (Excel.Worksheet sheet in workbook.Worksheets)
             {
-                if (shet.Name == name)
-                    return shet;
+                if (sheet.Name == name)
+                    return sheet;
             }
 
             // A new sheet is placed before the first sheet, so later sheets appear to the left.
-            Excel.Worksheet toRet = ((Excel.Worksheet)workbook.Worksheets.Add(missing, missing, 1, Excel.XlSheetType.xlWorksheet));
-            toRet.Name = name;
-            return toRet;
+            Excel.Worksheet newSheet = (Excel.Worksheet)workbook.Worksheets.Add(missing, missing, 1, Excel.XlSheetType.xlWorksheet);
+            newSheet.Name = name;
+            return newSheet;
         }
 
         /// <summary>
@@ -107,9 +107,9 @@ namespace Obdelin.DataExpress
         public void SetData(Excel.Worksheet ws, DataTable dt, Telerik.WinControls.UI.RadProgressBar progressBar)
         {
             int unhiddenCols = 0;
-            foreach (DataColumn colum in dt.Columns)
+            foreach (DataColumn column in dt.Columns)
             {
-                if (colum.ColumnMapping != MappingType.Hidden) { unhiddenCols++; }
+                if (column.ColumnMapping != MappingType.Hidden) { unhiddenCols++; }
             }
             object[,] values = new object[dt.Rows.Count,unhiddenCols];
             for (int i = 0; i < dt.Rows.Count; i++)
@@ -117,19 +117,19 @@ namespace Obdelin.DataExpress
                 int index = 0;
                 for (int j = 0; j < dt.Columns.Count; j++)
                 {
-                    DataRow thisR = dt.Rows[i];
-                    DataColumn thisC = dt.Columns[j];
-                    if (thisC.ColumnMapping != MappingType.Hidden)
+                    DataRow row = dt.Rows[i];
+                    DataColumn column = dt.Columns[j];
+                    if (column.ColumnMapping != MappingType.Hidden)
                     {
                         // The timestamp is written as text so Excel does not reinterpret the .NET
                         // date. The column is then given a date format below.
                         if (j == 0) // the first column is always the timestamp
                         {
-                            values[i, index++] = thisR[thisC.ColumnName].ToString();
+                            values[i, index++] = row[column.ColumnName].ToString();
                         }
                         else
                         {
-                            values[i, index++] = thisR[thisC.ColumnName];
+                            values[i, index++] = row[column.ColumnName];
                         }
                     }
                 }
@@ -154,13 +154,13 @@ namespace Obdelin.DataExpress
             // Counts only visible columns, so the letter lines up with the position written into
             // values, not with the DataTable index.
             int columnLookup = 0;
-            foreach (DataColumn colum in dt.Columns)
+            foreach (DataColumn column in dt.Columns)
             {
-                if (colum.ColumnMapping != MappingType.Hidden)
+                if (column.ColumnMapping != MappingType.Hidden)
                 {
                     foreach (string format in formatColumns)
                     {
-                        if (format == colum.ColumnName)
+                        if (format == column.ColumnName)
                         {
                             dataBlock = ws.get_Range(columnLetters[columnLookup] + "2", columnLetters[columnLookup] + (dt.Rows.Count + 1));
                             dataBlock.EntireColumn.NumberFormat = "0.0";
@@ -196,8 +196,8 @@ namespace Obdelin.DataExpress
                                        missing, missing, missing, missing);
             }
            
-            Excel.Series thingo = (Excel.Series)chart.SeriesCollection(1);
-            thingo.XValues = ws.get_Range("A2:A" + (numRows + 1), missing); // get the timestamps
+            Excel.Series series = (Excel.Series)chart.SeriesCollection(1);
+            series.XValues = ws.get_Range("A2:A" + (numRows + 1), missing); // get the timestamps
         }
 
         public void CreateLaneChart(Excel.Worksheet ws, string column, int numRows, string name)
@@ -213,8 +213,8 @@ namespace Obdelin.DataExpress
                 chart.ChartWizard(range.CurrentRegion, Excel.XlChartType.xlXYScatterSmoothNoMarkers, missing,
                                         Excel.XlRowCol.xlColumns, missing, missing, missing,
                                        missing, missing, missing, missing);
-                Excel.Series thingo = (Excel.Series)chart.SeriesCollection(1);
-                thingo.XValues = ws.get_Range("A2:A" + (numRows + 1), missing); // get the timestamps
+                Excel.Series series = (Excel.Series)chart.SeriesCollection(1);
+                series.XValues = ws.get_Range("A2:A" + (numRows + 1), missing); // get the timestamps
             }
             catch
             {
@@ -296,9 +296,7 @@ namespace Obdelin.DataExpress
         {
             // With no file name given, the name holds the full local date and time, each part
             // zero-padded, so earlier saves are not overwritten.
-            DateTime now = DateTime.UtcNow;
-            DateTime now2 = now.ToLocalTime();
-            app.Save(string.IsNullOrEmpty(filename) ? string.Format("SmartSensorData{0:yyyyMMddHHmmssfff}.xls", now2) : filename);
+            app.Save(string.IsNullOrEmpty(filename) ? string.Format("SmartSensorData{0:yyyyMMddHHmmssfff}.xls", DateTime.Now) : filename);
             // Quitting ends the shared instance, so it is dropped and CreateNewWorkBook starts another.
             this.app.Quit();
             app = null;
