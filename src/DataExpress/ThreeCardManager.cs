@@ -147,20 +147,20 @@ namespace DataExpress
                 foreach (string key in counters.Keys)
                 {
                     // Three parts mean lane format was used. Two parts leave the lane number at 0.
-                    string[] keys = key.Split(new char[] { '$' });
-                    string sensorID = keys[0];
-                    DateTime date = DateTime.Parse(keys[1]);
+                    string[] parts = key.Split(new char[] { '$' });
+                    string sensorID = parts[0];
+                    DateTime date = DateTime.Parse(parts[1]);
 
                     int laneNum = 0;
 
-                    if (keys.Length > 2)
+                    if (parts.Length > 2)
                     {
-                        string laneNumber = keys[2];
+                        string lane = parts[2];
                         // The lane number is the one-based position of the lane's text in lanes,
                         // since 0 stands for all lanes. An unmatched lane falls back to 0.
                         for (int i = 0; i < lanes.Count; i++)
                         {
-                            if (lanes[i] == laneNumber)
+                            if (lanes[i] == lane)
                             {
                                 laneNum = i + 1;
                                 break;
@@ -214,17 +214,17 @@ namespace DataExpress
                     int[] values = counters[key];
                     for (int i = 0; i < 24; i++)
                     {
-                        string test = values[i].ToString();
+                        string field = values[i].ToString();
                         // A value of -1 is written as right-aligned "   -1" rather than
                         // zero-padded. Volumes above 99999 are cut to their first five digits,
                         // which would corrupt the field.
-                        if (values[i] == -1) { test = "   -1"; }
-                        else { test = test.PadLeft(5, '0'); }
-                        line[counter++] = test[0];
-                        line[counter++] = test[1];
-                        line[counter++] = test[2];
-                        line[counter++] = test[3];
-                        line[counter++] = test[4];
+                        if (values[i] == -1) { field = "   -1"; }
+                        else { field = field.PadLeft(5, '0'); }
+                        line[counter++] = field[0];
+                        line[counter++] = field[1];
+                        line[counter++] = field[2];
+                        line[counter++] = field[3];
+                        line[counter++] = field[4];
                     }
                     line[140] = '0';
 
@@ -412,13 +412,13 @@ namespace DataExpress
                 if (addHeader)
                 {
                     StringBuilder sb = new StringBuilder();
-                    foreach (DataColumn data in dt.Columns)
+                    foreach (DataColumn column in dt.Columns)
                     {
                         // Hidden columns are left out, as in the Excel export.
-                        if (data.ColumnMapping == MappingType.Hidden) { continue; }
+                        if (column.ColumnMapping == MappingType.Hidden) { continue; }
                         // A separator goes in before every field except the first.
                         if (sb.ToString().Length > 0) { sb.Append(seperator); }
-                        sb.Append(data.ColumnName);
+                        sb.Append(column.ColumnName);
                     }
                     writer.WriteLine(sb.ToString());
                 }
@@ -438,13 +438,11 @@ namespace DataExpress
                         // field that then holds the separator is quoted, so it stays one field.
                         if (data is double && !useUS)
                         {
-                            string temp = data.ToString();
-                            sb.Append(Quote(temp.Replace(".", ","), seperator));
+                            sb.Append(Quote(data.ToString().Replace(".", ","), seperator));
                         }
                         else if (data.ToString().IndexOf("%") != -1 && !useUS)
                         {
-                            string temp = data.ToString();
-                            sb.Append(Quote(temp.Replace(".", ","), seperator));
+                            sb.Append(Quote(data.ToString().Replace(".", ","), seperator));
                         }
                         else { sb.Append(Quote(data.ToString(), seperator)); }
                     }
